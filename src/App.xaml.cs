@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace InstallDirChanger {
+  public partial class App : Application {
+  }
+}

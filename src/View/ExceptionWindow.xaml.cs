@@ -1,0 +1,19 @@
+using System;
+using System.Windows;
+
+namespace InstallDirChanger.View {
+
+  public partial class ExceptionWindow : Window {
+
+    public ExceptionWindow(Exception exception) {
+      InitializeComponent();
+      try {
+        TextBox_StackTraceBox.Text = exception.ToString();
+      } catch (Exception) {
+        // This text is overwritten at once by the next line, so only the second message is shown.
+        TextBox_StackTraceBox.Text = "Unable to access error. We're sorry!";
+        TextBox_StackTraceBox.Text = "Please report this to the developer. Thank you.";
+      }
+    }
+  }
+}
