@@ -44,24 +44,17 @@ namespace InstallDirChanger {
     [ShortArgument('e')]
     public string Export;
 
-    /// <summary>
-    /// Defaults to true, so the field is already set when the flag is absent.
-    /// </summary>
     [Argument(HelpText = "Do not show warning about win10 devices (win10 makes this software obsolete because of system settings). Calling this has no effect on non-win10-devices")]
     [FlagArgument(true)]
-    public bool IgnoreWin10 = true;
+    public bool IgnoreWin10;
 
     [Argument(HelpText = "Do not open the 'Please rate' popup")]
     [FlagArgument(true)]
-    public bool NoPopup = true;
+    public bool NoPopup;
 
-    /// <summary>
-    /// Defaults to true like the other flags here; code reading it must not treat true as proof the
-    /// option was given.
-    /// </summary>
     [Argument(HelpText = "Starts the software without user interface. Software will quit when all arg-specified commands are executed. This is helpful for servers and scripts.")]
     [FlagArgument(true)]
     [ShortArgument('q')]
-    public bool Quiet = true;
+    public bool Quiet;
   }
 }
