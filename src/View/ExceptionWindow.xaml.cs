@@ -10,9 +10,8 @@ namespace InstallDirChanger.View {
       try {
         TextBox_StackTraceBox.Text = exception.ToString();
       } catch (Exception) {
-        // This text is overwritten at once by the next line, so only the second message is shown.
         TextBox_StackTraceBox.Text = "Unable to access error. We're sorry!";
-        TextBox_StackTraceBox.Text = "Please report this to the developer. Thank you.";
+        TextBox_StackTraceBox.Text += Environment.NewLine + "Please report this to the developer. Thank you.";
       }
     }
   }

@@ -71,19 +71,18 @@ namespace InstallDirChanger.ViewModel {
       }
 
       string importText;
-      using (StreamReader sw = new StreamReader(new FileStream(FilePath, FileMode.Open))) {
+      using (StreamReader sw = new StreamReader(new FileStream(FilePath, FileMode.Open, FileAccess.Read))) {
         importText = sw.ReadToEnd();
       }
 
       int left = importText.IndexOf(@"[HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion]");
       if (left != -1) {
-        // The verbatim string searches for literal backslash-r-n text, not line breaks, so this is
-        // usually -1.
-        int right = importText.IndexOf(@"\r\n\r\n", left);
+        // The blank line that ends the section; values found after it belong to another key.
+        int right = importText.IndexOf("\r\n\r\n", left);
         int pfLeft = importText.IndexOf("\r\n\"ProgramFilesDir\"=", left);
         int pfRight = importText.IndexOf("\r\n\"ProgramFilesDir (x86)\"=", left);
 
-        if(right > pfLeft || right > pfRight) {
+        if(right != -1 && (right < pfLeft || right < pfRight)) {
           formattingError = true;
         }
 
