@@ -71,40 +71,40 @@ namespace InstallDirChanger.ViewModel {
       }
 
       string importText;
-      using (StreamReader sw = new StreamReader(new FileStream(FilePath, FileMode.Open, FileAccess.Read))) {
-        importText = sw.ReadToEnd();
+      using (StreamReader sr = new StreamReader(new FileStream(FilePath, FileMode.Open, FileAccess.Read))) {
+        importText = sr.ReadToEnd();
       }
 
-      int left = importText.IndexOf(@"[HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion]");
-      if (left != -1) {
+      int sectionStart = importText.IndexOf(@"[HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion]");
+      if (sectionStart != -1) {
         // The blank line that ends the section; values found after it belong to another key.
-        int right = importText.IndexOf("\r\n\r\n", left);
-        int pfLeft = importText.IndexOf("\r\n\"ProgramFilesDir\"=", left);
-        int pfRight = importText.IndexOf("\r\n\"ProgramFilesDir (x86)\"=", left);
+        int sectionEnd = importText.IndexOf("\r\n\r\n", sectionStart);
+        int programFilesDirIndex = importText.IndexOf("\r\n\"ProgramFilesDir\"=", sectionStart);
+        int programFilesDir86Index = importText.IndexOf("\r\n\"ProgramFilesDir (x86)\"=", sectionStart);
 
-        if(right != -1 && (right < pfLeft || right < pfRight)) {
+        if(sectionEnd != -1 && (sectionEnd < programFilesDirIndex || sectionEnd < programFilesDir86Index)) {
           formattingError = true;
         }
 
         // 21 is the length of the CRLF plus "ProgramFilesDir"= plus the opening quote; 27 below
         // does the same for the x86 name.
-        int fileProgramFilesDirStart = pfLeft + 21;
-        // A length, not an index; a missing marker leaves pfLeft at -1 and start at 20, so
-        // Substring can read unrelated text or throw.
-        int fileProgramFilesDirEnd = importText.IndexOf("\"", fileProgramFilesDirStart) - fileProgramFilesDirStart;
-        fileProgramFilesDir = importText.Substring(fileProgramFilesDirStart, fileProgramFilesDirEnd);
-        int fileProgramFilesDir86Start = pfRight + 27;
-        int fileProgramFilesDir86End = importText.IndexOf("\"", fileProgramFilesDir86Start) - fileProgramFilesDir86Start;
-        fileProgramFilesDir86 = importText.Substring(fileProgramFilesDir86Start, fileProgramFilesDir86End);
+        int fileProgramFilesDirStart = programFilesDirIndex + 21;
+        // A missing marker leaves programFilesDirIndex at -1 and start at 20, so Substring can read
+        // unrelated text or throw.
+        int fileProgramFilesDirLength = importText.IndexOf("\"", fileProgramFilesDirStart) - fileProgramFilesDirStart;
+        fileProgramFilesDir = importText.Substring(fileProgramFilesDirStart, fileProgramFilesDirLength);
+        int fileProgramFilesDir86Start = programFilesDir86Index + 27;
+        int fileProgramFilesDir86Length = importText.IndexOf("\"", fileProgramFilesDir86Start) - fileProgramFilesDir86Start;
+        fileProgramFilesDir86 = importText.Substring(fileProgramFilesDir86Start, fileProgramFilesDir86Length);
 
         // Fields change only when no formatting error was flagged; each is replaced only if its
         // entry was found. Doubled backslashes from an exported file are not collapsed before the
         // path is resolved.
         if (!formattingError) {
-          if (pfLeft != -1) {
+          if (programFilesDirIndex != -1) {
             Path_ProgramFilesDir = new DirectoryInfo(fileProgramFilesDir).FullName;
           }
-          if (pfRight != -1) {
+          if (programFilesDir86Index != -1) {
             Path_ProgramFilesDir86 = new DirectoryInfo(fileProgramFilesDir86).FullName;
           }
         }
