@@ -63,7 +63,7 @@ namespace InstallDirChanger.ViewModel {
       window.Label_For64BitApplications.Text = "ProgramFilesDir: where 64-bit programs are installed";
       window.Label_For32BitApplications.Text = "ProgramFilesDir (x86): where 32-bit programs are installed";
       window.Button_OpenWindowsSettings.Content = "Windows 10 chooses where new apps are saved in its Settings: open them";
-      window.Label_ApplyChanges2.Content = "Ignore this warning";
+      window.Label_IgnoreWarning.Content = "Ignore this warning";
       ShowValues(registryWrapper.ProgramFilesDir, registryWrapper.ProgramFilesDir86);
       SetEditingEnabled(false);
       // Without a manifest that declares Windows 10, .NET Framework reports 6.2 there; app.manifest declares it.
